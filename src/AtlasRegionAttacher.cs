@@ -78,6 +78,7 @@ public class AtlasRegionAttacher: MonoBehaviour {
 				} else {
 					attachment.UpdateOffset();
 				}
+				slot.attachment = attachment;
 			} else {
 				attachment.UpdateOffset();
 			}

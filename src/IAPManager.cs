@@ -269,7 +269,16 @@ public class IAPManager : MonoBehaviour, IStoreListener
         CheckPurchases();
     }
 
-    public void CheckPurchases() { }
+    public void CheckPurchases()
+    {
+        // A receipt the store already holds is verified by the server like a new purchase.
+        foreach (var item in iapProducts)
+        {
+            var product = m_StoreController.products.WithID(item.productIdName);
+            if (product != null && product.hasReceipt)
+                StartCoroutine(VerifPurchase(new PurchaseEventArgs(product)));
+        }
+    }
 
     string GetHex()
     {

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CharacterListAsset : ScriptableObject
+{
+    public CharacterAsset[] charList;
+}

@@ -1,0 +1,7 @@
+namespace Kits
+{
+	public enum KitObjectType
+	{
+		Road, Background, Element
+	}
+}

@@ -1,0 +1,4 @@
+public enum ObstacleType
+{
+    SQUARE, CIRCLE, TRIANGLE_UP, TRIANGLE_DOWN
+}

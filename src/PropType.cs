@@ -1,0 +1,4 @@
+public enum PropType
+{
+    PropSmall, PropLarge, PropMoving
+}

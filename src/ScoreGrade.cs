@@ -1,0 +1,4 @@
+public enum ScoreGrade
+{
+    Good, Great, Perfect
+}
