@@ -15,6 +15,8 @@ namespace UnityEngine
         public Quaternion localRotation { get => localRot; set => localRot = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
         public Transform parent => par;
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
 
         public Vector3 position
         {
