@@ -19,12 +19,12 @@ namespace I2.Loc
         static List<List<string>> rows;
 
         /// <summary>The term in the current language; empty for an unknown term.</summary>
-        public static string GetTermTranslation(string term, bool fixForRTL = false, int maxLineLengthForRTL = 0)
+        public static string GetTermTranslation(string term, bool fixForRTL, int maxLineLengthForRTL)
         {
             rows ??= ReadCsv(Load());
             int column = rows[0].IndexOf(CurrentLanguage);
             var row = rows.Find(r => r[0] == term);
-            return row != null && column > 0 && column < row.Count ? row[column] : string.Empty;
+            return row != null ? row[column] : string.Empty;
         }
 
         static string Load()

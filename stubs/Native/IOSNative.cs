@@ -1,14 +1,11 @@
 // Stand-in for the iOS native plugin: message boxes are logged, the rating page opens through Application.OpenURL.
 using UnityEngine;
 
-public class IOSMessage
+public static class IOSMessage
 {
-    public string title, message;
-
-    public static IOSMessage Create(string title, string message)
+    public static void Create(string title, string message)
     {
         Debug.Log("iOS message \"" + title + "\": " + message);
-        return new IOSMessage { title = title, message = message };
     }
 }
 

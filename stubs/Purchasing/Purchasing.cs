@@ -13,7 +13,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args);
         void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
     }
@@ -42,7 +41,7 @@ namespace UnityEngine.Purchasing
     {
         internal readonly Dictionary<string, string> ids = new Dictionary<string, string>();
 
-        public void Add(string id, params string[] stores) { foreach (var store in stores) ids[store] = id; }
+        public void Add(string id, string store) { ids[store] = id; }
 
         public IEnumerator GetEnumerator() => ids.GetEnumerator();
     }
@@ -50,7 +49,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id, storeSpecificId;
-        public ProductType type;
     }
 
     public class ProductMetadata { public string localizedPriceString = ""; }
@@ -80,19 +78,18 @@ namespace UnityEngine.Purchasing
     {
         internal readonly ProductCollection products = new ProductCollection();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule module, params IPurchasingModule[] modules) => new ConfigurationBuilder();
+        public static ConfigurationBuilder Instance(IPurchasingModule module) => new ConfigurationBuilder();
 
         public T Configure<T>() => (T)(object)this;
 
         public void SetPublicKey(string key) { }
 
         /// <summary>The store-specific id is the one given for the current platform's store, else the id.</summary>
-        public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
+        public void AddProduct(string id, ProductType type, IDs storeIDs)
         {
             var store = Application.platform == RuntimePlatform.Android ? GooglePlay.Name
                 : Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer ? AppleAppStore.Name : "";
-            products.all.Add(new Product { definition = new ProductDefinition { id = id, type = type, storeSpecificId = storeIDs.ids.GetValueOrDefault(store, id) } });
-            return this;
+            products.all.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = storeIDs.ids.GetValueOrDefault(store, id) } });
         }
     }
 

@@ -13,7 +13,7 @@ namespace Servers
         readonly HttpListener listener = new HttpListener();
         public string Url { get; }
         /// <summary>Where uploaded files are stored under their own names.</summary>
-        public string UploadFolder { get; set; } = Path.Combine(Path.GetTempPath(), "game-server-uploads");
+        public string UploadFolder { get; set; }
 
         GameServer(int port) { Url = "http://127.0.0.1:" + port; }
 
@@ -49,19 +49,19 @@ namespace Servers
             }
         }
 
-        /// <summary>Stores the multipart form's "file" part that carries a file name.</summary>
+        /// <summary>Stores the multipart form's part that carries a file name.</summary>
         (int, string) Upload(HttpListenerRequest request)
         {
             // Latin-1 keeps one char a byte, so the file's bytes come back unchanged.
             string body = new StreamReader(request.InputStream, Encoding.Latin1).ReadToEnd();
-            string boundary = "--" + Regex.Match(request.ContentType ?? "", "boundary=\"?([^\";]+)").Groups[1].Value;
+            string boundary = "--" + Regex.Match(request.ContentType, "boundary=\"?([^\";]+)").Groups[1].Value;
             foreach (var part in body.Split(boundary))
             {
                 int headerEnd = part.IndexOf("\r\n\r\n");
                 if (headerEnd < 0) continue;
                 string headers = part.Substring(0, headerEnd);
                 var file = Regex.Match(headers, "filename=\"?([^\";\r\n]+)");
-                if (Regex.Match(headers, "[; ]name=\"?([^\";\r\n]+)").Groups[1].Value != "file" || !file.Success) continue;
+                if (!file.Success) continue;
                 string data = part.Substring(headerEnd + 4, part.Length - headerEnd - 6);
                 Directory.CreateDirectory(UploadFolder);
                 File.WriteAllBytes(Path.Combine(UploadFolder, Path.GetFileName(file.Groups[1].Value)), Encoding.Latin1.GetBytes(data));

@@ -20,11 +20,8 @@ namespace SimpleJSON
 
         public JSONNode this[string key] => fields != null && fields.TryGetValue(key, out var n) ? n : Missing;
         public JSONNode this[int index] => items != null && index >= 0 && index < items.Count ? items[index] : Missing;
-        public int Count => fields?.Count ?? items?.Count ?? 0;
-        public string Value => value ?? "";
         public float AsFloat => float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : 0;
-        public int AsInt => (int)AsFloat;
-        public bool AsBool => bool.TryParse(value, out var b) ? b : AsFloat != 0;
+        public bool AsBool => bool.TryParse(value, out var b) && b;
 
         public static explicit operator string(JSONNode n) => n?.value;
 
@@ -68,14 +65,12 @@ namespace SimpleJSON
                 int start = i;
                 while (i < s.Length && "+-0123456789.eE".IndexOf(s[i]) >= 0) i++;
                 node.value = s.Substring(start, i - start);
-                if (!double.TryParse(node.value, NumberStyles.Float, CultureInfo.InvariantCulture, out _)) throw Error(s, start);
             }
             return node;
         }
 
         static string ParseString(string s, ref int i)
         {
-            if (i >= s.Length || s[i] != '"') throw Error(s, i);
             var sb = new StringBuilder();
             for (i++; i < s.Length && s[i] != '"'; i++)
             {
@@ -84,7 +79,6 @@ namespace SimpleJSON
                 if (e == 'u') { sb.Append((char)Convert.ToInt32(s.Substring(i + 1, 4), 16)); i += 4; }
                 else sb.Append(e switch { 'b' => '\b', 'f' => '\f', 'n' => '\n', 'r' => '\r', 't' => '\t', _ => e });
             }
-            if (i >= s.Length) throw Error(s, i);
             i++;
             return sb.ToString();
         }

@@ -22,7 +22,6 @@ namespace Spine
         public float Rotation { get; set; }
         public float RegionOriginalWidth { get; internal set; }
         public float RegionOriginalHeight { get; internal set; }
-        public UnityEngine.Color Color { get; private set; } = UnityEngine.Color.white;
         /// <summary>The four corners (x, y pairs) of the region around its centre, rotated.</summary>
         public float[] offset = new float[8];
         public float[] Offset => offset;
@@ -41,7 +40,7 @@ namespace Spine
             }
         }
 
-        public void SetColor(UnityEngine.Color color) { Color = color; }
+        public void SetColor(UnityEngine.Color color) { }
     }
 
     /// <summary>A slot as the host describes it in the skeleton data: its name and setup attachment (its offset is computed when a skeleton is built).</summary>
@@ -63,10 +62,9 @@ namespace Spine
 
     public class Skin
     {
-        public string Name { get; }
         internal readonly List<(int slot, string name, Attachment attachment)> entries = new List<(int, string, Attachment)>();
 
-        public Skin(string name) { Name = name; }
+        public Skin(string name) { }
 
         public void AddAttachment(int slotIndex, string name, Attachment attachment) { entries.Add((slotIndex, name, attachment)); }
     }
@@ -125,7 +123,7 @@ namespace Spine
     {
         readonly Atlas[] atlases;
 
-        public AtlasAttachmentLoader(params Atlas[] atlases) { this.atlases = atlases; }
+        public AtlasAttachmentLoader(Atlas[] atlases) { this.atlases = atlases; }
 
         public RegionAttachment NewRegionAttachment(Skin skin, string name, string path)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
+    public enum AudioDataLoadState { Loaded }
 
     public sealed class AudioClip : Object
     {
@@ -13,7 +13,7 @@ namespace UnityEngine
 
         public int samples { get; private set; }
         public int channels { get; private set; }
-        public int frequency { get; private set; }
+        int frequency;
         public float length => (float)samples / frequency;
         public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
 
@@ -36,7 +36,7 @@ namespace UnityEngine
     }
 
     /// <summary>While playing, time advances with the frames' unscaled time; at the clip's end it stops and goes back to 0.</summary>
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         public AudioClip clip { get; set; }
         public bool isPlaying { get; private set; }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Component and Behaviour.
+// Stand-in for Unity's engine: Component.
 using System;
 
 namespace UnityEngine
@@ -12,7 +12,7 @@ namespace UnityEngine
         public override string name { get => go.name; set => go.name = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
+        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 
         /// <summary>The engine's own work each frame (after Update) while the component is active.</summary>
         internal virtual void EngineUpdate() { }
@@ -22,22 +22,6 @@ namespace UnityEngine
             destroyed = true;
             go.components.Remove(this);
             Host.components.Remove(this);
-        }
-    }
-
-    public class Behaviour : Component
-    {
-        bool on = true;
-
-        public bool enabled
-        {
-            get => on;
-            set
-            {
-                if (on == value) return;
-                on = value;
-                if (this is MonoBehaviour m && m.awoken && go.activeInHierarchy) Host.Call(m, value ? "OnEnable" : "OnDisable");
-            }
         }
     }
 }

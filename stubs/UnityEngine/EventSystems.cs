@@ -10,7 +10,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
     }
 
     public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
@@ -20,12 +19,10 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     public class UnityEvent
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) => listeners.Add(call);
+        readonly List<System.Action> listeners = new List<System.Action>();
+        public void AddListener(System.Action call) => listeners.Add(call);
         public void Invoke()
         {
             foreach (var listener in listeners.ToArray()) listener();

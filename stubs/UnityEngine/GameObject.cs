@@ -63,7 +63,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
 
         /// <summary>Calls the named method (private too, with the value if it takes one) on each script of an active object.</summary>
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName, object value)
         {
             if (!activeInHierarchy) return;
             bool received = false;

@@ -1,23 +1,23 @@
 // Stand-in for Unity's engine: the player loop and the scene, driven by the host (the example and the tests).
 //
 // Host API (only the host calls it):
-//   Frame(dt)              one frame: Start (components not started yet, in the order added), FixedUpdate, Update, the
+//   Frame(dt)              one frame (1/60 s unless dt is given): Start (components not started yet, in the order added), FixedUpdate, Update, the
 //                          engine's own updates (AudioSource time, ScrollRect inertia), due Invoke calls, coroutines, then
 //                          the frame's Destroy calls (a Destroy between frames happens at the end of the next one).
-//   RunFor(s, dt)          frames of dt for s seconds.
-//   Reset()                destroys every object (OnDisable/OnDestroy run); resets time, input, PlayerPrefs and FilePath,
-//                          Resources, Application, Screen, SystemInfo, Random's seed, Debug.logs, SceneRequest.
+//   RunFor(s, dt)          frames of dt (1/60 s) for s seconds.
+//   Reset()                destroys every object (OnDisable/OnDestroy run); resets time, input, PlayerPrefs,
+//                          Resources, Application, Random's seed, Debug.logs, SceneRequest.
 //   Prefab(name)           a GameObject outside the scene (inactive in hierarchy: no Awake, no Update) to build a prefab
 //                          on; parent children to it before adding their components. Instantiate makes live copies.
-//   ClearScene(keep...)    a scene change: destroys the root objects but prefabs and `keep`; empties SceneRequest.
+//   ClearScene()           a scene change: destroys the root objects but prefabs; empties SceneRequest.
 //   SceneRequest           the scene last asked for through SceneManager.LoadScene.
 //   PressKey(key)          Input.GetKeyDown(key) is true during the next frame. SetTouches(p...): the touches until set again.
 //   Drag(go, from, delta, frames)  OnBeginDrag, an OnDrag a frame (moving delta/frames), OnEndDrag, each to every drag
 //                          handler on go, as Unity's event system does.
-// Elsewhere: Input.mousePosition, Screen.width/height, Application.platform, SystemInfo.deviceUniqueIdentifier (set);
+// Elsewhere: Input.mousePosition, Application.platform (set);
 //   Application.openedUrls, Debug.logs (every printed line) (read); Resources.Register(path, obj); Random.InitState(seed);
-//   PlayerPrefs.FilePath (null: memory only; else Save writes it); Animator.states (the controller's state
-//   names, set) and currentState; AudioClip.Create + SetData; AudioSource.lastOneShot.
+//   Animator.states (the controller's state names, set) and currentState; AudioClip.Create + SetData;
+//   AudioSource.lastOneShot.
 // AddComponent runs Awake and OnEnable at once on an active object. To fill fields before Awake, as a scene file does,
 // build the object inactive (SetActive(false)), add and fill its components, then SetActive(true).
 using System;
@@ -58,7 +58,7 @@ namespace UnityEngine
             foreach (var c in all)
                 if (c is MonoBehaviour m && m.started && Live(m)) Call(m, "Update");
             foreach (var c in components.ToArray())
-                if (!c.destroyed && c.go.activeInHierarchy && (!(c is Behaviour b) || b.enabled)) c.EngineUpdate();
+                if (!c.destroyed && c.go.activeInHierarchy) c.EngineUpdate();
             foreach (var i in invokes.ToArray())
                 if (!i.owner) invokes.Remove(i);
                 else if (Time.frameCount > i.frame && Time.time >= i.at) { invokes.Remove(i); Call(i.owner, i.method); }
@@ -83,10 +83,10 @@ namespace UnityEngine
 
         public static GameObject Prefab(string name) => new GameObject(name) { prefab = true };
 
-        public static void ClearScene(params GameObject[] keep)
+        public static void ClearScene()
         {
             foreach (var g in objects.ToArray())
-                if (g.tr.par is null && !g.prefab && Array.IndexOf(keep, g) < 0) Object.DestroyImmediate(g);
+                if (g.tr.par is null && !g.prefab) Object.DestroyImmediate(g);
             SceneRequest = null;
         }
 
@@ -101,35 +101,29 @@ namespace UnityEngine
             Input.down.Clear(); Input.next.Clear();
             Input.touches = new Vector2[0];
             Input.mousePosition = Vector3.zero;
-            PlayerPrefs.FilePath = null;
             PlayerPrefs.values.Clear();
             Resources.registry.Clear();
             Application.platform = RuntimePlatform.LinuxPlayer;
             Application.openedUrls.Clear();
-            Screen.width = 1920;
-            Screen.height = 1080;
-            SystemInfo.deviceUniqueIdentifier = SystemInfo.DefaultId;
             Random.InitState(Environment.TickCount);
             Debug.logs.Clear();
             SceneRequest = null;
         }
 
-        public static void Drag(GameObject target, Vector2 from, Vector2 delta, int frames, float deltaTime = 1f / 60f)
+        public static void Drag(GameObject target, Vector2 from, Vector2 delta, int frames)
         {
             var e = new PointerEventData { position = from };
             foreach (var h in target.components.OfType<IBeginDragHandler>().ToArray()) h.OnBeginDrag(e);
             for (int i = 0; i < frames; i++)
             {
-                e.delta = delta / frames;
-                e.position += e.delta;
+                e.position += delta / frames;
                 foreach (var h in target.components.OfType<IDragHandler>().ToArray()) h.OnDrag(e);
-                Frame(deltaTime);
+                Frame();
             }
-            e.delta = Vector2.zero;
             foreach (var h in target.components.OfType<IEndDragHandler>().ToArray()) h.OnEndDrag(e);
         }
 
-        static bool Live(MonoBehaviour m) => !m.destroyed && m.awoken && m.enabled && m.go.activeInHierarchy;
+        static bool Live(MonoBehaviour m) => !m.destroyed && m.awoken && m.go.activeInHierarchy;
 
         /// <summary>
         /// Calls a message method: looked up on the script's own class first, then its bases, private ones included.
@@ -154,11 +148,11 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Awake once, then OnEnable when enabled.</summary>
+        /// <summary>Awake once, then OnEnable.</summary>
         internal static void Wake(MonoBehaviour m)
         {
             if (!m.awoken) { m.awoken = true; Call(m, "Awake"); }
-            if (m.enabled && !m.destroyed) Call(m, "OnEnable");
+            if (!m.destroyed) Call(m, "OnEnable");
         }
 
         /// <summary>After a change that may have turned g's activeInHierarchy (was: before it).</summary>
@@ -176,7 +170,7 @@ namespace UnityEngine
                     if (on) Wake(m);
                     else
                     {
-                        if (m.enabled && m.awoken) Call(m, "OnDisable");
+                        if (m.awoken) Call(m, "OnDisable");
                         m.StopAllCoroutines();
                     }
                 }

@@ -4,7 +4,7 @@ using System.Collections;
 
 namespace UnityEngine
 {
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         [NonSerialized] internal bool awoken, started;
 
@@ -35,23 +35,21 @@ namespace UnityEngine
 
         internal override void Kill()
         {
-            if (enabled && awoken && go.activeInHierarchy) Host.Call(this, "OnDisable");
+            if (awoken && go.activeInHierarchy) Host.Call(this, "OnDisable");
             StopAllCoroutines();
             if (awoken) Host.Call(this, "OnDestroy");
             base.Kill();
         }
     }
 
-    public class YieldInstruction { }
-
     /// <summary>Waits scaled time; 0 or less waits one frame.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal IEnumerator routine;
         internal MonoBehaviour owner;

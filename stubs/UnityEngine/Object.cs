@@ -18,7 +18,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => Alive(o);
         public static bool operator ==(Object a, Object b) => Alive(a) || Alive(b) ? ReferenceEquals(a, b) : true;
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override string ToString() => name + " (" + GetType().Name + ")";
 
         /// <summary>Destroys at the end of the frame.</summary>
         public static void Destroy(Object obj)
@@ -45,13 +44,6 @@ namespace UnityEngine
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<Object, Object>();
             var root = original as GameObject ?? (original as Component)?.gameObject;
-            if (root is null)
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                Copy(original, copy, map);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             var clone = root.CloneTree(map);
             foreach (var pair in map)
                 if (pair.Key is Component) Copy(pair.Key, pair.Value, map);

@@ -38,7 +38,6 @@ namespace UnityEngine
         public void SetTextureScale(string name, Vector2 value) => properties["scale " + name] = value;
         public Vector2 GetTextureScale(string name) => Get("scale " + name, new Vector2(1, 1));
         public void SetTextureOffset(string name, Vector2 value) => properties["offset " + name] = value;
-        public Vector2 GetTextureOffset(string name) => Get("offset " + name, Vector2.zero);
     }
 
     public class Renderer : Component
@@ -71,7 +70,6 @@ namespace UnityEngine
                 }
                 return sharedMaterial;
             }
-            set { sharedMaterial = value; instanced = true; }
         }
     }
 
@@ -94,8 +92,9 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
     }
 
-    public class Animator : Behaviour
+    public class Animator : Component
     {
+        public bool enabled { get; set; } = true;
         /// <summary>The state names of the animator's controller, given by the host.</summary>
         public string[] states = new string[0];
         public string currentState { get; private set; }
@@ -119,12 +118,12 @@ namespace UnityEngine
         }
     }
 
-    public class LensFlare : Behaviour
+    public class LensFlare : Component
     {
         public float brightness { get; set; } = 1;
     }
 
-    public class CanvasGroup : Behaviour
+    public class CanvasGroup : Component
     {
         public float alpha { get; set; } = 1;
     }

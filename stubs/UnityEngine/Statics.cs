@@ -1,8 +1,6 @@
 // Stand-in for Unity's engine: Time, Input, Screen, Application, Debug, Random, PlayerPrefs, Resources, SystemInfo, SceneManager.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -34,8 +32,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, OSXPlayer }
@@ -78,22 +76,11 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        /// <summary>The file Save writes (JSON); null keeps the values in memory only.</summary>
-        public static string FilePath { get; set; }
 
-        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static int GetInt(string key, int defaultValue) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
-        public static void SetFloat(string key, float value) => values[key] = value;
-        public static void SetString(string key, string value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
-
-        public static void Save()
-        {
-            if (FilePath != null) File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
-        }
+        public static void Save() { }
     }
 
     /// <summary>Load gives what the host registered under the path (Register), or null.</summary>
@@ -107,8 +94,7 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        internal const string DefaultId = "5f3c2a9e8b7d4c1a0e6f9b2d7c4a1e8f";
-        public static string deviceUniqueIdentifier { get; set; } = DefaultId;
+        public static string deviceUniqueIdentifier { get; } = "5f3c2a9e8b7d4c1a0e6f9b2d7c4a1e8f";
     }
 }
 

@@ -85,12 +85,12 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>rect is centred on the pivot, with width and height from sizeDelta.</summary>
+    /// <summary>rect has the width and height of sizeDelta.</summary>
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; }
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect(sizeDelta.x, sizeDelta.y);
     }
 }

@@ -1,58 +1,49 @@
-// Stand-in for Unity's engine: UI (Graphic, Text, Image, Selectable, Scrollbar, Button, ScrollRect).
+// Stand-in for Unity's engine: UI (Text, Image, Scrollbar, Button, ScrollRect).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleRight, LowerLeft, LowerRight }
 }
 
 namespace UnityEngine.UI
 {
-    public class Graphic : UIBehaviour
-    {
-        public Color color { get; set; } = Color.white;
-    }
-
-    public class Text : Graphic
+    public class Text : UIBehaviour
     {
         public string text { get; set; } = "";
         public TextAnchor alignment { get; set; }
     }
 
-    public class Image : Graphic
+    public class Image : UIBehaviour
     {
+        public Color color { get; set; } = Color.white;
         public Sprite sprite { get; set; }
         public float fillAmount { get; set; } = 1;
         public int fillOrigin { get; set; }
     }
 
-    public class Selectable : UIBehaviour
+    public class Scrollbar : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-    }
-
-    public class Scrollbar : Selectable
-    {
         public float value { get; set; }
     }
 
-    public class Button : Selectable
+    public class Button : UIBehaviour
     {
-        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
-        public class ButtonClickedEvent : UnityEvent { }
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
     /// <summary>
     /// Horizontal scrolling. A drag follows the pointer from OnBeginDrag (as Unity's does, so the same event may come
     /// twice): horizontalNormalizedPosition moves by -(pointer x moved) / (content width - viewport width), clamped to
     /// 0..1. velocity (content units a second) follows the drag; after it, inertia moves on and slows by decelerationRate.
-    /// The viewport is `viewport` or the ScrollRect's own RectTransform.
+    /// The viewport is the ScrollRect's own RectTransform.
     /// </summary>
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        public RectTransform content, viewport;
+        public RectTransform content;
         public bool inertia = true;
         public float decelerationRate = 0.135f;
         public Vector2 velocity { get; set; }
@@ -60,7 +51,7 @@ namespace UnityEngine.UI
         bool dragging;
         float startPosition, startX, lastPosition;
 
-        float Scrollable => content.rect.width - (viewport ? viewport : (RectTransform)transform).rect.width;
+        float Scrollable => content.rect.width - ((RectTransform)transform).rect.width;
 
         public void OnBeginDrag(PointerEventData eventData)
         {

@@ -42,7 +42,6 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form) { request = http.PostAsync(url, form.Content()); }
 
-        public bool isDone => request.IsCompleted;
         public string error { get { Finish(); return fault; } }
         public string text { get { Finish(); return Encoding.UTF8.GetString(body); } }
         public int size { get { Finish(); return body.Length; } }
