@@ -40,6 +40,7 @@ public static class StoryGameplay
         {
             (0, () => dusts.Add(Dust(2, 2.5f))),
             (1, () => dusts.Add(Dust(3, 1))),
+            (1.5f, () => Smoke(engine.dustScript, tint.c, 0.6f)),
             (2, () => dusts.Add(Dust(4, 4))),
             (2.5f, () => Move(1)),
             (3, () => obstacles.Add(Obstacle(5, true))),
@@ -90,6 +91,14 @@ public static class StoryGameplay
         Console.WriteLine("Song over: " + engine.collectedDust + " dust collected, " + engine.missedDust + " missed, " + engine.hits +
             " hit, hearts " + Hearts(engine) + ", " + engine.powerups + " power-up; player tint " +
             engine.PlayerMaterials[0].GetColor("_Color"));
+    }
+
+    /// <summary>The riding smoke takes the level's colour and the board's size.</summary>
+    static void Smoke(PlayerDust dust, Color color, float size)
+    {
+        dust.UpdateColor(color);
+        dust.UpdateSize(size);
+        Log(GameUtilities.GetCurrentAudioTime(), "riding smoke: colour " + dust.smokeRide[0].startColor + ", size " + dust.smokeRide[0].startSize);
     }
 
     /// <summary>The scene's colour switch, tinting the player's materials (and no road, obstacle or prop ones here).</summary>

@@ -107,6 +107,12 @@ public class TrackObjectTests
         Assert.True(e.dustScript.smokeRide[0].isPlaying && e.dustScript.smokeJump.isPlaying);
         Host.RunFor(1);
         Assert.False(star);
+
+        // A size of zero stops the riding smoke until the next landing.
+        e.dustScript.UpdateSize(0);
+        Assert.False(e.dustScript.smokeRide[0].isPlaying);
+        e.dustScript.LandEffect();
+        Assert.True(e.dustScript.smokeRide[0].isPlaying);
     }
 
     [Fact]
