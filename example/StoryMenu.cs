@@ -33,6 +33,7 @@ public static class StoryMenu
             s.validClip = AudioClip.Create("valid", 4410, 1, 44100, false);
             s.cancelClip = AudioClip.Create("cancel", 4410, 1, 44100, false);
         });
+        UnityEngine.Purchasing.UnityPurchasing.prices["lih_premium"] = "2,99 €";
         var iap = BuildShop();
         var menu = BuildAdventure();
         var panels = Enumerable.Range(1, 6).Select(n => BuildPanel("Level" + n, menu)).ToArray();
@@ -48,7 +49,8 @@ public static class StoryMenu
         Console.WriteLine("-- Normal on level 5 (past the free levels)");
         PressNormal(panels[4], menu);
 
-        Console.WriteLine("-- The shop button: the full version");
+        Console.WriteLine("-- The shop button: the full version at " + iap.GetProductInfo("lih_premium") +
+            " (in the store: " + iap.ProductExists("lih_premium") + "; an unknown product: " + iap.ProductExists("lih_unknown") + ")");
         var shop = Build.Make<Button>("ShopButton");
         shop.onClick.AddListener(() => iap.StartCoroutine(iap.BuyFullVersion()));
         shop.onClick.Invoke();

@@ -23,7 +23,10 @@ public class PurchaseTests
     public void UnpaidFullVersionShowsTheErrorAndUnlocksNothing()
     {
         Host.Reset();
+        UnityPurchasing.prices["lih_premium"] = "$2.99";
         var iap = Shop();
+        Assert.Equal("$2.99", iap.GetProductInfo("lih_premium"));
+        Assert.False(iap.ProductExists("lih_unknown"));
         iap.StartCoroutine(iap.BuyFullVersion());
         Assert.True(Preloader.activeSelf);
         Host.Frame();

@@ -97,12 +97,16 @@ namespace UnityEngine.Purchasing
     {
         static readonly Dictionary<string, string> paid = new Dictionary<string, string>();
 
+        /// <summary>The store's price list, by product id, as the host gives it.</summary>
+        public static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
+
         /// <summary>Test hook: the next purchase of this product is paid and carries this receipt.</summary>
         public static void MakeNextPurchasePaid(string productId, string receipt) { paid[productId] = receipt; }
 
-        /// <summary>Reports OnInitialized at once with the builder's products.</summary>
+        /// <summary>Reports OnInitialized at once with the builder's products, priced from the price list.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
+            foreach (var p in builder.products.all) p.metadata.localizedPriceString = prices.GetValueOrDefault(p.definition.id, "");
             var store = new Store { listener = listener, products = builder.products };
             listener.OnInitialized(store, store);
         }
