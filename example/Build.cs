@@ -1,7 +1,9 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 
-// Builds scene objects as a scene file holds them: the fields are filled before Awake runs.
+// The host's helpers: scene objects built as a scene file holds them (fields filled before Awake), a free local port.
 public static class Build
 {
     public static T Make<T>(string name, Transform parent = null, Action<T> fill = null) where T : Component
@@ -13,5 +15,15 @@ public static class Build
         if (fill != null) fill(component);
         go.SetActive(true);
         return component;
+    }
+
+    /// <summary>A free port on 127.0.0.1 for the server stand-in.</summary>
+    public static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
     }
 }

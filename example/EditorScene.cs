@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Servers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -49,7 +47,7 @@ public static class EditorScene
         state("Played to the song's end");
 
         var folder = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N"));
-        var server = GameServer.Start(FreePort());
+        var server = GameServer.Start(Build.FreePort());
         server.UploadFolder = Path.Combine(folder, "uploads");
         Console.WriteLine("Uploading level.seq and level.seb to " + server.Url);
         UploadLevel(folder, server.Url);
@@ -136,14 +134,6 @@ public static class EditorScene
         Host.Frame();
     }
 
-    public static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
 
     static RectTransform Rect(string name, Transform parent, Vector2 size, Vector2 position)
     {

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
@@ -185,11 +183,7 @@ public static class StoryMenu
     /// <summary>Starts the game's server stand-in on a free port and points the game at it.</summary>
     public static Servers.GameServer StartServer()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Server = Servers.GameServer.Start(port);
+        Server = Servers.GameServer.Start(Build.FreePort());
         LihServerCommunication.lihServerMain = Server.Url;
         return Server;
     }

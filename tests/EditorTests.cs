@@ -76,7 +76,7 @@ public class EditorTests
     {
         Host.Reset();
         var folder = Path.Combine(Path.GetTempPath(), "editor-tests-" + Guid.NewGuid().ToString("N"));
-        var server = GameServer.Start(EditorScene.FreePort());
+        var server = GameServer.Start(Build.FreePort());
         server.UploadFolder = Path.Combine(folder, "uploads");
         EditorScene.UploadLevel(folder, server.Url);
         server.Stop();
