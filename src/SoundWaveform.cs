@@ -267,7 +267,7 @@ class SoundWaveform : MonoBehaviour
                     // Triangles past the 2.5 zone midpoint flip to point back toward the centre
                     // line; the type and the 180 degree rotation change together so data and
                     // visuals agree.
-                    if (this.zonePositionF(obj.transform.localPosition.y, 0) > 2.5f)
+                    if (this.ratioPosition(obj.transform.position.y, 0) > 2.5f)
                     {
                         obj.obstacleType = ObstacleType.TRIANGLE_DOWN;
                         obj.eventObj.setObstacleType(ObstacleType.TRIANGLE_DOWN);
@@ -276,7 +276,7 @@ class SoundWaveform : MonoBehaviour
                 }
                 else if (obj.obstacleType == ObstacleType.TRIANGLE_DOWN)
                 {
-                    if (this.zonePositionF(obj.transform.localPosition.y, 0) < 2.5f)
+                    if (this.ratioPosition(obj.transform.position.y, 0) < 2.5f)
                     {
                         obj.obstacleType = ObstacleType.TRIANGLE_UP;
                         obj.eventObj.setObstacleType(ObstacleType.TRIANGLE_UP);

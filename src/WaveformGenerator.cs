@@ -22,10 +22,9 @@ public class WaveformGenerator : MonoBehaviour
         clip.GetData(samples, 0);
 
         peaks = new float[(int)Mathf.Max(1, 1000 / displayedDuration * clip.length)];
-        var perColumn = samples.Length / peaks.Length + 1;
         for (int i = 0; i < samples.Length; i++)
         {
-            var column = i / perColumn;
+            var column = (int)((long)i * peaks.Length / samples.Length);
             peaks[column] = Mathf.Max(peaks[column], Mathf.Abs(samples[i]));
         }
     }

@@ -26,9 +26,9 @@ public class EditorTests
         ui.obstacleType = ObstacleType.SQUARE;
         Assert.Equal(450, EditorScene.Click(editor, 0.1f, new Vector2(430, 540)).transform.position.x);
 
-        // Two touches place one each; a triangle above the centre line (y 540) turns down.
+        // Two touches place one each; a triangle just below the centre line (y 540) stays up, one above turns down.
         ui.obstacleType = ObstacleType.TRIANGLE_UP;
-        var down = EditorScene.Click(editor, 0.1f, new Vector2(650, 460), new Vector2(750, 700)).GetComponent<DraggableObject>();
+        var down = EditorScene.Click(editor, 0.1f, new Vector2(650, 537), new Vector2(750, 700)).GetComponent<DraggableObject>();
         var zone = ui.SEQZone.transform;
         Assert.Equal(ObstacleType.TRIANGLE_UP, zone.GetChild(2).GetComponent<DraggableObject>().eventObj.obstacleType);
         Assert.Equal(ObstacleType.TRIANGLE_DOWN, down.eventObj.obstacleType);
@@ -49,6 +49,16 @@ public class EditorTests
         Assert.Equal(new[] { -1, 1, 2, 3, 4, 5, -1 }, new[] { -210f, -150, -80, 0, 80, 150, 210 }.Select(waveform.nbZone));
         Assert.Equal(540, waveform.zonePositionF(2.5f, 0), 3);
         Assert.Equal(4, waveform.ratioPosition(waveform.zonePositionF(4, 10), 10), 3);
+
+        // A loud part at 6.0 to 6.5 s lands in the columns its times give (100 a second), and the song's end in the last.
+        var generator = waveform.waveformGenerator;
+        var samples = new float[waveform.musicPlayer.clip.samples];
+        Array.Fill(samples, 1f, 48000, 4000);
+        samples[^1] = 0.5f;
+        waveform.musicPlayer.clip.SetData(samples, 0);
+        generator.GenerateWaveform();
+        Assert.Equal(Enumerable.Range(600, 50), Enumerable.Range(0, generator.peaks.Length).Where(c => generator.peaks[c] == 1));
+        Assert.Equal(0.5f, generator.peaks[^1]);
     }
 
     [Fact]
