@@ -59,7 +59,7 @@ public class SpawnObject : MonoBehaviour
     /// <summary>
     /// At objectTime, a player within half the element's size (at least 0.5) of trackPosition
     /// collides: FallbackCollision, and FallbackJump when jump is set; then the object waits
-    /// fadeWait, fades out over fadeTime and is destroyed.
+    /// fadeWait, fades out over fadeTime and is destroyed, unless its asset sets dontFadeOnCollision.
     /// </summary>
     public IEnumerator CheckCollision(bool jump)
     {
@@ -74,6 +74,8 @@ public class SpawnObject : MonoBehaviour
         FallbackCollision();
         if (jump)
             FallbackJump();
+        if (elem != null && elem.dontFadeOnCollision)
+            yield break;
 
         yield return new WaitForSeconds(fadeWait);
         for (float t = 0; t < fadeTime; t += Time.deltaTime)

@@ -83,7 +83,14 @@ public class PartsTests
         Host.Drag(snap.gameObject, Vector2.zero, new Vector2(60, 0), 6);
         Host.RunFor(1);
         Assert.Equal(0.25f, snap.scrollRect.horizontalNormalizedPosition, 2);
-        Assert.Equal(new[] { 1, 2, 1 }, snaps);
+
+        // Snapping only below a minimum speed: with inertia off the scroll stops as the drag ends.
+        snap.requireMinimalVelocity = true;
+        snap.minimumVelocity = 10;
+        Host.Drag(snap.gameObject, Vector2.zero, new Vector2(-80, 0), 30);
+        Host.RunFor(1);
+        Assert.Equal(0.25f, snap.scrollRect.horizontalNormalizedPosition, 2);
+        Assert.Equal(new[] { 1, 2, 1, 1 }, snaps);
     }
 
     [Fact]

@@ -87,6 +87,12 @@ public class TrackObjectTests
         Assert.Contains("Warning: Invalid prop!", Debug.logs);
         Assert.Contains("Warning: Invalid Giant Element", Debug.logs);
         Assert.True(butterfly.transform.position.x < x); // slides sideways from its lane
+
+        // A touched prop whose asset says so stays after the collision.
+        e.kitAsset.scenerySmall[0].dontFadeOnCollision = true;
+        var kept = StoryGameplay.Prop(PropType.PropSmall, 1, 1, 2.5f);
+        Host.RunFor(1.2f);
+        Assert.True(kept);
     }
 
     [Fact]

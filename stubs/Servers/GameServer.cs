@@ -62,9 +62,11 @@ namespace Servers
                 string headers = part.Substring(0, headerEnd);
                 var file = Regex.Match(headers, "filename=\"?([^\";\r\n]+)");
                 if (!file.Success) continue;
+                var encoded = Regex.Match(headers, "filename\\*=utf-8''([^;\r\n]+)", RegexOptions.IgnoreCase);
+                string name = encoded.Success ? Uri.UnescapeDataString(encoded.Groups[1].Value) : file.Groups[1].Value;
                 string data = part.Substring(headerEnd + 4, part.Length - headerEnd - 6);
                 Directory.CreateDirectory(UploadFolder);
-                File.WriteAllBytes(Path.Combine(UploadFolder, Path.GetFileName(file.Groups[1].Value)), Encoding.Latin1.GetBytes(data));
+                File.WriteAllBytes(Path.Combine(UploadFolder, Path.GetFileName(name)), Encoding.Latin1.GetBytes(data));
                 return (200, "OK");
             }
             return (400, "No file");

@@ -38,7 +38,8 @@ namespace UnityEngine.UI
     /// <summary>
     /// Horizontal scrolling. A drag follows the pointer from OnBeginDrag (as Unity's does, so the same event may come
     /// twice): horizontalNormalizedPosition moves by -(pointer x moved) / (content width - viewport width), clamped to
-    /// 0..1. velocity (content units a second) follows the drag; after it, inertia moves on and slows by decelerationRate.
+    /// 0..1. velocity (content units a second) follows the drag; after it, inertia moves on and slows by decelerationRate;
+    /// without inertia it stops.
     /// The viewport is the ScrollRect's own RectTransform.
     /// </summary>
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
@@ -73,6 +74,7 @@ namespace UnityEngine.UI
             if (!content) return;
             float dt = Time.unscaledDeltaTime, width = Scrollable;
             if (dragging) velocity = new Vector2((lastPosition - horizontalNormalizedPosition) * width / dt, 0);
+            else if (!inertia) velocity = Vector2.zero;
             else if (inertia && velocity.x != 0 && width > 0)
             {
                 velocity = velocity * (float)Math.Pow(decelerationRate, dt);
