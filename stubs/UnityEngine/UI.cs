@@ -75,7 +75,7 @@ namespace UnityEngine.UI
             float dt = Time.unscaledDeltaTime, width = Scrollable;
             if (dragging) velocity = new Vector2((lastPosition - horizontalNormalizedPosition) * width / dt, 0);
             else if (!inertia) velocity = Vector2.zero;
-            else if (inertia && velocity.x != 0 && width > 0)
+            else if (velocity.x != 0 && width > 0)
             {
                 velocity = velocity * (float)Math.Pow(decelerationRate, dt);
                 if (Math.Abs(velocity.x) < 1) velocity = Vector2.zero;
