@@ -65,15 +65,15 @@ public class AtlasRegionAttacher: MonoBehaviour {
                 slot.customized = true;
 				if (slot.attachment != null) 
 				{
-                    // Rotation and offset are copied only from region attachments; a mesh
-                    // attachment cannot be cast to RegionAttachment.
-                    if (slot.attachment.GetType() != typeof(Spine.MeshAttachment) && keepPosition)
+                    // Rotation and offset are copied only from region attachments; a mesh or
+                    // bounding box attachment cannot be cast to RegionAttachment.
+                    if (slot.attachment is RegionAttachment && keepPosition)
 					    attachment.Rotation = ((RegionAttachment)slot.Attachment).Rotation;
 
 					attachment.UpdateOffset();
 
                     // Set after UpdateOffset so the copied offset replaces the computed one.
-                    if (slot.attachment.GetType() != typeof(Spine.MeshAttachment) && keepPosition)
+                    if (slot.attachment is RegionAttachment && keepPosition)
                         attachment.offset = ((RegionAttachment)slot.Attachment).Offset;
 				} else {
 					attachment.UpdateOffset();

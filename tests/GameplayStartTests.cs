@@ -38,6 +38,9 @@ public class GameplayStartTests
         Assert.True(head.customized);
         Assert.Equal(64 * 0.01f * 2, hat.Width, 4);
         Assert.Equal(30, hat.Rotation);
+        head.attachment = new Attachment("hitbox"); // not a region: its rotation can't be kept
+        player.GetComponent<AtlasRegionAttacher>().SendMessage("Apply", player.GetComponent<SkeletonRenderer>());
+        Assert.Equal(("hat_straw_solo", 0f), (head.attachment.Name, ((RegionAttachment)head.attachment).Rotation));
 
         Host.ClearScene(); // the loader's OnDestroy clears the statics
         Assert.Null(GameUtilities.playerObject);
