@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System;
 
 public class BackButton : MonoBehaviour {
-	private List<Func<bool>> backAction;
-	void Start(){
-		backAction = new List<Func<bool>>();
-	}
+	// Made with the component, so a panel enabled before this Start can still register.
+	private List<Func<bool>> backAction = new List<Func<bool>>();
 	void Update () {
 		if(Input.GetKeyDown(KeyCode.Escape) && backAction.Count > 0){
             // Newest handler runs first; one returning true stops the rest, so older screens never

@@ -36,8 +36,10 @@ public class PartsTests
     public void OpenPanelClosesThroughItsButtonOrTurnsItselfOff()
     {
         Host.Reset();
-        Back();
-        var options = Build.Make<CommonBackButton>("Options");
+        var back = Build.Make<BackButton>("BackButton");
+        Build.Make<GlobalScript>("Global", null, g => g.backButton = back);
+        var options = Build.Make<CommonBackButton>("Options"); // enabled before the BackButton starts
+        Host.Frame();
         var popup = StoryParts.UnlockPopup(null);
         popup.Show();
         Escape();
