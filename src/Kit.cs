@@ -24,12 +24,11 @@ public class Kit
     public Texture BgMattePaint { get { return asset.background; } }
 
     /// <summary>
-    /// The name arguments are unused and asset is never set here, so Load dereferences a null
-    /// asset.
+    /// Loads the kit asset kitName from Resources, as the asset constructor does; the level
+    /// arguments are unused.
     /// </summary>
-    public Kit(string kitName, string level, string shortLevel)
+    public Kit(string kitName, string level, string shortLevel) : this(Resources.Load(kitName) as KitAsset)
     {
-        Load();
     }
 
     public Kit() { }

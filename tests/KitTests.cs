@@ -87,6 +87,8 @@ public class KitTests
         Assert.Same(m1, kit.SpecificSmallObstacle(7));
         Assert.Null(kit.SpecificSmallObstacle(0, 5));
         Assert.Contains("Warning: Obstacle index out of range! 0", Debug.logs);
+        Resources.Register("Kits/Desert", Desert());
+        Assert.Equal("Dunes_far", (string)new Kit("Kits/Desert", "Level1", "L1").kitMetadata.GetNode(KitObjectType.Background, "AnimationFar"));
 
         var e = new KitElementAsset { scale = new Vector3(1, 2, 3), scaleMax = new Vector3(2, 4, 6), offsetMax = new Vector3(1, 1, 1) };
         var s = e.Scale;
