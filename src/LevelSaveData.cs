@@ -83,10 +83,10 @@ public class LevelSaveData
 	public void SaveScore(int score, bool normal){
 		if (uid == string.Empty)
 			return;
-		// Only a higher score is written; the field in memory is not updated, so the comparison
-		// uses the value loaded at construction.
+		// Only a higher score is written, and kept in the field for the next comparison.
 		if (score > (normal ? scoreNormal : scoreHard)) {
 			PlayerPrefsSerializer.SetInt (key + (normal ? "scoreNormal" : "scoreHard"), score);
+			if (normal) scoreNormal = score; else scoreHard = score;
 		}
 	}
 }

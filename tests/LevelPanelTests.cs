@@ -66,6 +66,7 @@ public class LevelPanelTests
         var button = StoryMenu.BuildGlobal(2).levelUnlock.levels[1];
         var data = new LevelSaveData("isaoL2", true, 2);
         data.SaveScore(500, true);
+        data.SaveScore(400, true);
         data.SaveStars(new List<int> { 0, 2 }, true);
         Assert.False(button.allStarsNormal.activeSelf);
         data.SaveStars(new List<int> { 1 }, true);
