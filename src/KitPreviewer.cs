@@ -271,11 +271,11 @@ public class KitPreviewer : MonoBehaviour
 			noBorderLeft.SetTextureScale("_MainTex", new Vector2(1.0F, 7.5F));
 			noBorderRight.SetTextureScale("_MainTex", new Vector2(1.0F, 7.5F));
 
-			StartCoroutine (TransitionBorder (borderLeftObject.transform, borderLeft, CurrentKit.BorderLeft, CrossfadeTextureDuration, new Vector2(1.0F, 7.5F)));
-			StartCoroutine (TransitionBorder (borderRightObject.transform, borderRight, CurrentKit.BorderRight, CrossfadeTextureDuration, new Vector2(1.0F, 7.5F)));
+			StartCoroutine (TransitionBorder (borderLeftObject.transform, borderLeft, CurrentKit.BorderLeft, CrossfadeTextureDuration, Vector3.one));
+			StartCoroutine (TransitionBorder (borderRightObject.transform, borderRight, CurrentKit.BorderRight, CrossfadeTextureDuration, Vector3.one));
 
-			StartCoroutine (LerpTransformScale (noBorderLeftObject.transform, new Vector2(1.0F, 7.5F), CrossfadeTextureDuration));
-			StartCoroutine (LerpTransformScale (noBorderRightObject.transform, new Vector2(1.0F, 7.5F), CrossfadeTextureDuration));
+			StartCoroutine (LerpTransformScale (noBorderLeftObject.transform, Vector3.one, CrossfadeTextureDuration));
+			StartCoroutine (LerpTransformScale (noBorderRightObject.transform, Vector3.one, CrossfadeTextureDuration));
 
 			StartCoroutine (LerpTransformPosition (roadLeftObject.transform, new Vector3 (-3.75F, 0, 67.0F), CrossfadeTextureDuration));
 			StartCoroutine (LerpTransformPosition (roadRightObject.transform, new Vector3 (3.75F, 0, 67.0F), CrossfadeTextureDuration));
@@ -617,7 +617,7 @@ public class KitPreviewer : MonoBehaviour
             for (int i = 0; i < 10; i++)
             {
 				transformLeft.derivative[i] = Mathf.Lerp(initLeft[i], left[i], t);
-				transformRight.derivative[i] = Mathf.Lerp(-initRight[9-i], right[i], t);
+				transformRight.derivative[i] = Mathf.Lerp(initRight[i], right[i], t);
 			}
             transformLeft.ProcessValues();
             transformRight.ProcessValues();

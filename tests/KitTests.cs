@@ -41,6 +41,8 @@ public class KitTests
         Assert.Equal(new Vector2(1, 7.5f), p.roadRight.GetTextureScale("_MainTex"));
         Near(new Vector3(1.68f, .75f, 15), p.roadRightObject.transform.localScale);
         Near(new Vector3(3.75f, 0, 67), p.roadRightObject.transform.localPosition);
+        Near(Vector3.one, p.borderLeftObject.transform.localScale); // the default scale, as for metadata without one
+        Near(Vector3.one, p.noBorderRightObject.transform.localScale);
         Assert.Equal(0.0015f, p.spriteMaterial.GetFloat("_CurvatureZ"));
         Assert.Equal("Scrolling_fond_2048x2048", p.backgroundAnim[0].currentState);
         Assert.Null(p.colorSwitch.animator.currentState); // "Night" is no state of the colour animator
@@ -72,6 +74,9 @@ public class KitTests
         Host.Frame();
         Assert.NotSame(kit, p.CurrentKit);
         Assert.Equal("Desert.roadCenter", p.roadCenter.GetTexture("_MainTex").name);
+        Host.PressKey(KeyCode.F1);
+        Host.Frame();
+        Assert.Equal(0.3f, p.transformRight.derivative[9], 4); // the right side leaves from the curve it holds
     }
 
     [Fact]
