@@ -46,13 +46,13 @@ public class StarLink : MonoBehaviour
         static float yFactor = 0;
         /// <summary>
         /// Cell width over cell height, halved, on a 7 by 3 grid: 700 by 300 gives 100 / 100 / 2 =
-        /// 0.5. Zero means not yet computed.
+        /// 0.5. Zero, or NaN from a container not yet sized, means not yet computed.
         /// </summary>
         public static float YFactor
         {
                 get
                 {
-                        if (yFactor == 0)
+                        if (yFactor == 0 || float.IsNaN(yFactor))
                         {
                                 r = GameUtilities.starsContainer.GetComponent<RectTransform>().rect;
                                 yFactor = (r.width / 7) / (r.height / 3) / 2;
@@ -85,6 +85,7 @@ public class StarLink : MonoBehaviour
         public void StartLink(float time)
         {
                 if (started) return;
+                started = true;
 
                 // A negative goal clamps to 0, so the link shows full at once.
                 float goal = goalTime + time;

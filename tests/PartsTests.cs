@@ -122,8 +122,10 @@ public class PartsTests
     {
         Host.Reset();
         var stars = new GameObject("Stars", typeof(RectTransform));
-        stars.GetComponent<RectTransform>().sizeDelta = new Vector2(700, 300);
         GameUtilities.starsContainer = stars;
+        _ = StarLink.YFactor; // read before layout sizes the grid
+        stars.GetComponent<RectTransform>().sizeDelta = new Vector2(700, 300);
+        Assert.Equal(0.5f, StarLink.YFactor);
         var link = StoryParts.Link(stars.transform);
 
         link.SetPosition(new Vector2(2, 2), new Vector2(3, 1));
