@@ -32,6 +32,7 @@ public class AndroidMessage : BaseAndroidPopup {
 
 	public void onPopUpCallBack(string buttonIndex) {
 		DispatchAction(AndroidDialogResult.CLOSED);
+		OnComplete();
 		Destroy(gameObject);
 	}
 }

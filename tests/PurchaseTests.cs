@@ -34,6 +34,11 @@ public class PurchaseTests
         Assert.False(iap.success);
         Assert.False(SaveUtilities.HasFullVersion);
         Assert.Equal("Error", AN_PoupsProxy.shown.Single().title);
+        var message = (AndroidMessage)BaseAndroidPopup.open.Single();
+        var closed = false;
+        message.OnComplete += () => closed = true;
+        message.gameObject.SendMessage("onPopUpCallBack", "0");
+        Assert.True(closed);
     }
 
     [Fact]
