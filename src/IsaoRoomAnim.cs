@@ -213,18 +213,17 @@ public class IsaoRoomAnim : MonoBehaviour
         }
         else
         {
-            StartCoroutine(LayDownCoroutine());
+            StartCoroutine(LayDownCoroutine(queueIdle));
         }
     }
 
-    private IEnumerator LayDownCoroutine()
+    private IEnumerator LayDownCoroutine(bool queueIdle)
     {
         while (skeletonAnimation.state == null)
         {
             yield return null;
         }
-        // Retries with the default queueIdle, so a false value passed earlier is not kept.
-        LayDown();
+        LayDown(queueIdle);
     }
 
     private IEnumerator BlinkCoroutine()
