@@ -4,11 +4,12 @@ using Xunit;
 
 public class PartsTests
 {
-    /// <summary>The menu's GlobalScript with its BackButton, started.</summary>
-    static BackButton Back()
+    /// <summary>The menu's GlobalScript with its BackButton, started after beforeStart has run.</summary>
+    static BackButton Back(System.Action beforeStart = null)
     {
         var back = Build.Make<BackButton>("BackButton");
         Build.Make<GlobalScript>("Global", null, g => g.backButton = back);
+        beforeStart?.Invoke();
         Host.Frame();
         return back;
     }
@@ -36,10 +37,8 @@ public class PartsTests
     public void OpenPanelClosesThroughItsButtonOrTurnsItselfOff()
     {
         Host.Reset();
-        var back = Build.Make<BackButton>("BackButton");
-        Build.Make<GlobalScript>("Global", null, g => g.backButton = back);
-        var options = Build.Make<CommonBackButton>("Options"); // enabled before the BackButton starts
-        Host.Frame();
+        CommonBackButton options = null;
+        Back(() => options = Build.Make<CommonBackButton>("Options")); // enabled before the BackButton starts
         var popup = StoryParts.UnlockPopup(null);
         popup.Show();
         Escape();
