@@ -49,7 +49,7 @@ public class DustUI : MonoBehaviour
         realEndPos = endPos;
         // endPos is authored for 4:3; on 16:9 x is scaled by 1.777/1.333 ≈ 1.33 to reach the same
         // corner.
-        realEndPos.x *= (((float) Screen.width / (float) Screen.height) / 1.33333333333333f);
+        realEndPos.x *= (((float) Screen.width / Screen.height) / 1.33333333333333f);
 
         // The flight starts offsetTime (0.25 s) later, so the object waits at pos while particles
         // start.

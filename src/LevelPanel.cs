@@ -53,16 +53,13 @@ public class LevelPanel : MonoBehaviour
             }
         }
 
-        var normalScoreInt = data.scoreNormal;
-        var hardScoreInt = data.scoreHard;
-
         // Format "n" with zero decimals and a space group separator: 12345 shows as "12 345".
-        normalScore.text = normalScoreInt.ToString("n", new System.Globalization.NumberFormatInfo()
+        normalScore.text = data.scoreNormal.ToString("n", new System.Globalization.NumberFormatInfo()
         {
             NumberGroupSeparator = " ",
             NumberDecimalDigits = 0
         });
-        hardScore.text = hardScoreInt.ToString("n", new System.Globalization.NumberFormatInfo()
+        hardScore.text = data.scoreHard.ToString("n", new System.Globalization.NumberFormatInfo()
         {
             NumberGroupSeparator = " ",
             NumberDecimalDigits = 0

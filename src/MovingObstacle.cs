@@ -72,16 +72,15 @@ public class MovingObstacle : ObstacleScript
         var endTime = startTime + travelTime;
 
         bool faded = false;
-        transform.position = new Vector3(GameUtilities.GetTrackPosition(start, 1), (GameUtilities.GetTrackHeightAtPosition(start / 5f, true)), this.transform.position.z);
+        transform.position = new Vector3(GameUtilities.GetTrackPosition(start, 1), GameUtilities.GetTrackHeightAtPosition(start / 5f, true), this.transform.position.z);
         while (true)
         {
             // While paused the position is frozen, but the fade and stop checks below still run.
             if (Time.timeScale > 0)
             {
-                var time = (GameUtilities.GetCurrentAudioTime() - startTime) / travelTime;
-                float t = time;
+                float t = (GameUtilities.GetCurrentAudioTime() - startTime) / travelTime;
                 var x = start + t * factor;
-                transform.position = new Vector3(GameUtilities.GetTrackPosition(x, 1), (GameUtilities.GetTrackHeightAtPosition(x / 5f + adjustPosition, true)), (this.objectTime - GameUtilities.GetCurrentAudioTime()) * 20f * speedFactor + this.speed + this.elem.speedDelta) + this.seqOffset;
+                transform.position = new Vector3(GameUtilities.GetTrackPosition(x, 1), GameUtilities.GetTrackHeightAtPosition(x / 5f + adjustPosition, true), (this.objectTime - GameUtilities.GetCurrentAudioTime()) * 20f * speedFactor + this.speed + this.elem.speedDelta) + this.seqOffset;
             }
             // Fades once a full travelTime has passed after the end of travel; the flag keeps it
             // from starting twice.
@@ -117,7 +116,6 @@ public class MovingObstacle : ObstacleScript
             t -= Time.deltaTime;
         }
         Destroy(this.gameObject);
-        yield break;
     }
 
     /// <summary>

@@ -30,11 +30,10 @@ public class SeqUpload : MonoBehaviour {
 
 	public static IEnumerator UploadFile (string filePath, string fileName, string server) {
 		var levelData = File.ReadAllBytes (filePath);
-		var filename = fileName;
 		WWWForm form = new WWWForm ();
 		form.AddField ("action", "upload");
 		form.AddField ("file", "file");
-		form.AddBinaryData ("file", levelData, filename, "text/plain");
+		form.AddBinaryData ("file", levelData, fileName, "text/plain");
 		WWW w = new WWW (server + "/uploads/upload.php", form);
 		yield return w;
 		string returnMessage = (w.error != null) ? "Error: " + w.error : "Upload OK!";
