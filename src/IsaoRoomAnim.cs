@@ -56,8 +56,8 @@ public class IsaoRoomAnim : MonoBehaviour
         Instance = this;
         // Start and End events fire for every track, so the handlers below see blink and arm
         // tracks too.
-        skeletonAnimation.state.End += new Spine.AnimationState.StartEndDelegate(EndEvent);
-        skeletonAnimation.state.Start += new Spine.AnimationState.StartEndDelegate(StartEvent);
+        skeletonAnimation.state.End += EndEvent;
+        skeletonAnimation.state.Start += StartEvent;
 
         StartCoroutine(BlinkCoroutine());
     }
