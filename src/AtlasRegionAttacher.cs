@@ -56,7 +56,7 @@ public class AtlasRegionAttacher: MonoBehaviour {
 			attachment.Width = attachment.RegionOriginalWidth * scale;
 			attachment.Height = attachment.RegionOriginalHeight * scale;
 
-			attachment.SetColor(new UnityEngine.Color(1.0f, 1.0f, 1.0f, 1.0f));
+			attachment.SetColor(Color.white);
 
 			var slot = skeletonRenderer.skeleton.FindSlot(pair.slot);
 			if (slot != null) 

@@ -157,7 +157,7 @@ public class IsaoRoomAnim : MonoBehaviour
         StopAllCoroutines();
         // Uses the state directly, unlike SetAnimation, so this assumes the skeleton state already
         // exists.
-        skeletonAnimation.state.ClearTrack(2);
+        skeletonAnimation.state.ClearTrack((int)AnimationTrack.Blink);
 
         SetAnimation(AnimationTrack.MainAnimation, sleepAnimation, false);
     }

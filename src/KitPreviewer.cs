@@ -226,13 +226,13 @@ public class KitPreviewer : MonoBehaviour
 			StartCoroutine (LerpMaterialScale (borderLeft, "_MainTex", tmp.Tiling, CrossfadeTextureDuration));
 			borderLeftObject.GetComponent<TextureScroll> ().speedFactor = tmp.SpeedFactor;
 			StartCoroutine (TransitionBorder (borderLeftObject.transform, borderLeft, CurrentKit.BorderLeft, CrossfadeTextureDuration, tmp.Scale));
-			StartCoroutine (LerpTransformPosition (borderLeftObject.transform, tmp.Offset + new Vector3 (0, 0, 0), CrossfadeTextureDuration));
+			StartCoroutine (LerpTransformPosition (borderLeftObject.transform, tmp.Offset + Vector3.zero, CrossfadeTextureDuration));
 
 			tmp = new MetadataElement (road ["BorderRight"]);
 			StartCoroutine (LerpMaterialScale (borderRight, "_MainTex", tmp.Tiling, CrossfadeTextureDuration));
 			borderRightObject.GetComponent<TextureScroll> ().speedFactor = tmp.SpeedFactor;
 			StartCoroutine (TransitionBorder (borderRightObject.transform, borderRight, CurrentKit.BorderRight, CrossfadeTextureDuration, tmp.Scale));
-			StartCoroutine (LerpTransformPosition (borderRightObject.transform, tmp.Offset + new Vector3 (0, 0, 0), CrossfadeTextureDuration));
+			StartCoroutine (LerpTransformPosition (borderRightObject.transform, tmp.Offset + Vector3.zero, CrossfadeTextureDuration));
 
 			tmp = new MetadataElement (road ["NoBorderLeft"]);
 			StartCoroutine (LerpMaterialScale (noBorderLeft, "_MainTex", tmp.Tiling, CrossfadeTextureDuration));
@@ -279,8 +279,8 @@ public class KitPreviewer : MonoBehaviour
 
 			StartCoroutine (LerpTransformPosition (roadLeftObject.transform, new Vector3 (-3.75F, 0, 67.0F), CrossfadeTextureDuration));
 			StartCoroutine (LerpTransformPosition (roadRightObject.transform, new Vector3 (3.75F, 0, 67.0F), CrossfadeTextureDuration));
-			StartCoroutine (LerpTransformPosition (borderLeftObject.transform, new Vector3 (0, 0, 0), CrossfadeTextureDuration));
-			StartCoroutine (LerpTransformPosition (borderRightObject.transform, new Vector3 (0, 0, 0), CrossfadeTextureDuration));
+			StartCoroutine (LerpTransformPosition (borderLeftObject.transform, Vector3.zero, CrossfadeTextureDuration));
+			StartCoroutine (LerpTransformPosition (borderRightObject.transform, Vector3.zero, CrossfadeTextureDuration));
 			StartCoroutine (LerpTransformPosition (noBorderLeftObject.transform, new Vector3 (5, 0.01F, 0), CrossfadeTextureDuration));
 			StartCoroutine (LerpTransformPosition (noBorderRightObject.transform, new Vector3 (-5, 0.01F, 0), CrossfadeTextureDuration));
 			StartCoroutine (SetCurvature(2.0f, 0.0015f, 0.0f, 0.002f));
